@@ -104,7 +104,7 @@ public class GameTests
 
         Run("send MainCamera HardSetRotation 0 90 0", "wait 2");
         Assert.False(gyroCam.FollowGyro);
-        Assert.Equal(new Vector3(0, 90, 0).ToString(), camera.transform.rotation.eulerAngles.ToString());
+        Assert.InRange(Vector3.Distance(new Vector3(1, 0, 0), camera.transform.forward), 0, 0.01f);
     }
 
     [Fact]
@@ -216,7 +216,7 @@ public class GameTests
 
         var indicator = Assert.Single(Find("Hologram").transform.children);
         var expected = (Asteroids[0].transform.position - Find("Player").transform.position) / 100 * 0.5f;
-        Assert.Equal(expected.ToString(), indicator.localPosition.ToString());
+        Assert.InRange(Vector3.Distance(expected, indicator.localPosition), 0, 0.005f);
         Assert.True(indicator.GetComponent<MeshRenderer>().enabled);
         Asteroids[0].transform.position = new Vector3(0, 0, 1000);
         Run("wait 0.05");
@@ -267,5 +267,22 @@ public class GameTests
         Run("send CardboardButton CardboardButtonClicked", "wait 0.5");
         Assert.False(cardboard.enabled || cardboard.VRModeEnabled || camera.GetComponent<CardboardHead>().enabled);
         Assert.Equal("cardboard0", button.sprite.name);
+    }
+
+    [Fact]
+    public void ARocketBreaksTheAsteroidItHitsFirst() {
+        Program.Boot(2);
+        Run("wait 0.1", "click", "send Rocket(Clone) OnCollisionEnter Planet", "wait 0.1");
+        Assert.Equal(2, Asteroids.Count);
+
+        Program.Boot(2);
+        Run("wait 0.1", "click");
+        var hit = Asteroids[0];
+        Run("send Rocket(Clone) OnCollisionEnter Asteroid", "wait 0.1");
+        Assert.Equal(3, Asteroids.Count);
+        Assert.DoesNotContain(hit, Asteroids);
+        Assert.DoesNotContain(hit, Engine.Objects);
+        Run("send Rocket(Clone) OnCollisionEnter Asteroid", "wait 0.1");
+        Assert.Equal(3, Asteroids.Count);
     }
 }

@@ -60,6 +60,8 @@ public class Rockets : MonoBehaviour {
             _Particles.Stop();
             ExplosionSource.PlayOneShot(ExplosionSounds[_soundToUse], 1f);
             _Exploded = true;
+            if (coll.gameObject.tag == "Asteroid")
+                GameManager.GetInstance().DestroyAsteroids(coll.gameObject);
         }
     }
 }
