@@ -12,7 +12,7 @@ using UnityEngine.UI;
 
 public static class Program
 {
-    public const string Commands = "commands: wait S | click | drag DX DY | gyro [X Y Z] | send TARGET MESSAGE [OTHER | X Y Z] | show NAME";
+    private const string Commands = "commands: wait S | click | drag DX DY | gyro [X Y Z] | send TARGET MESSAGE [OTHER | X Y Z] | show NAME";
     private const float FrameTime = 1 / 60f;
 
     public static void Main() {

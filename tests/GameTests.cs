@@ -126,6 +126,7 @@ public class GameTests
         Assert.False(hit.FindChild("Particles").GetComponent<ParticleSystem>().isPlaying);
         Assert.True(hit.GetComponent<AudioSource>().isPlaying);
         Assert.False(hit.GetComponent<MeshRenderer>().enabled);
+        Assert.Equal(2, Asteroids.Count);
         Run("wait 6.1");
         Assert.Equal(new[] { rockets[1] }, Named("Rocket(Clone)"));
 
@@ -271,10 +272,6 @@ public class GameTests
 
     [Fact]
     public void ARocketBreaksTheAsteroidItHitsFirst() {
-        Program.Boot(2);
-        Run("wait 0.1", "click", "send Rocket(Clone) OnCollisionEnter Planet", "wait 0.1");
-        Assert.Equal(2, Asteroids.Count);
-
         Program.Boot(2);
         Run("wait 0.1", "click");
         var hit = Asteroids[0];
