@@ -196,6 +196,7 @@ public class GameTests
     [Fact]
     public void ARingSpeedsTheShipUpThenAnotherTakesItsPlace() {
         Program.Boot(2);
+        Get<GameManager>("GameManager").ActiveRings = 2;
         Run("wait 0.1");
         var ring = Program.Find("Ring", true);
         Run("send Ring OnTriggerEnter Player", "wait 2");
@@ -205,7 +206,7 @@ public class GameTests
         Run("wait 2.5");
         Assert.Equal(10, GameManager.GetInstance().GetPlayerSpeed(), 3);
         Assert.False(ring.activeSelf);
-        Assert.NotSame(ring, Program.Find("Ring", true));
+        Assert.Equal(2, Engine.Objects.Count(o => o.tag == "Ring" && o.activeSelf));
     }
 
     [Fact]

@@ -49,7 +49,9 @@ public class RingPowerUp : MonoBehaviour {
             }
         }
         
-        _characterControl.MoveSpeed = _currentSpeed;
+        if (_tParam > 0.0f) {
+            _characterControl.MoveSpeed = _currentSpeed;
+        }
     }
 
     private void OnTriggerEnter(Collider other) {
