@@ -167,7 +167,7 @@ public class CharacterControl : MonoBehaviour {
         }
         _fireRight = !_fireRight;
         
-        var rocket = Instantiate(RocketPrefab, Firepos, Firerot) as GameObject;
+        var rocket = Instantiate(RocketPrefab, Firepos, Firerot);
         Vector3 fwd = rocket.GetComponent<Transform>().forward;
         rocket.GetComponent<Rigidbody>().AddForce(fwd * _force);
     }

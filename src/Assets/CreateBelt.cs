@@ -25,7 +25,7 @@ public class CreateBelt : MonoBehaviour {
             pos.y += 0;
 
 
-            m_Belt.Add(Instantiate(m_Meteors[Random.Range(0, m_Meteors.Length)], pos, new Quaternion(0,0,0,0)) as GameObject);
+            m_Belt.Add(Instantiate(m_Meteors[Random.Range(0, m_Meteors.Length)], pos, new Quaternion(0,0,0,0)));
 
             m_Belt[i].transform.localScale = new Vector3(Random.Range(m_MinScale, m_MaxScale), Random.Range(m_MinScale, m_MaxScale), Random.Range(m_MinScale, m_MaxScale));
             m_Belt[i].transform.parent = transform;

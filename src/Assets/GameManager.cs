@@ -113,7 +113,7 @@ public class GameManager : MonoBehaviour {
 
     private void SpawnAsteroid() {
         for (int i = 0; i < _spawnpointsListSize; ++i) {
-            var asteroid = Instantiate(Asteroids[Random.Range(0, _asteroidsListSize)], SpawnPoints[i].transform.position, SpawnPoints[i].transform.rotation) as GameObject;
+            var asteroid = Instantiate(Asteroids[Random.Range(0, _asteroidsListSize)], SpawnPoints[i].transform.position, SpawnPoints[i].transform.rotation);
             Quaternion rot = asteroid.GetComponent<Transform>().rotation;
             asteroid.GetComponent<Transform>().Rotate(rot.x + Random.Range(-91, 91), rot.y + Random.Range(-30, 30), rot.z + Random.Range(-91, 91));
             Vector3 fwd = asteroid.GetComponent<Transform>().forward;
@@ -194,7 +194,7 @@ public class GameManager : MonoBehaviour {
         for (int i = 0; i < 2; ++i) {
             if (_activeAsteroids.Count < _maxCapAsteroids) {
 
-                var asteroid = Instantiate(Asteroids[Random.Range(2, _asteroidsListSize)], a.transform.position + new Vector3(0, i * 75, 0), SpawnPoints[i].transform.rotation) as GameObject;
+                var asteroid = Instantiate(Asteroids[Random.Range(2, _asteroidsListSize)], a.transform.position + new Vector3(0, i * 75, 0), SpawnPoints[i].transform.rotation);
                 Quaternion rot = asteroid.GetComponent<Transform>().rotation;
                 asteroid.GetComponent<Transform>().Rotate(rot.x + Random.Range(-91, 91), rot.y + Random.Range(-30, 30), rot.z + Random.Range(-91, 91));
                 Vector3 fwd = asteroid.GetComponent<Transform>().forward;
