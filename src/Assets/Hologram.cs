@@ -14,7 +14,7 @@ public class Hologram : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
-        List<GameObject> newList = GameManager.GetInstance().GetAsteroids(); ;
+        List<GameObject> newList = GameManager.GetInstance().GetAsteroids();
 
 	    for (int i = 0; i < GameManager.GetInstance().GetAsteroids().Count; ++i)
         {

@@ -15,8 +15,7 @@ public class Rockets : MonoBehaviour {
 	void Start () {
         _localRot = Random.Range(-360f, 360f);
 
-        int _soundLength = ExplosionSounds.Length;
-        _soundToUse = Random.Range(0, _soundLength);
+        _soundToUse = Random.Range(0, ExplosionSounds.Length);
 
         // Get audio source for use later
         ExplosionSource = gameObject.GetComponent<AudioSource>();

@@ -12,7 +12,6 @@ public class SpeedUI : MonoBehaviour
 
     void Update()
     {
-        float _percent = GameManager.GetInstance().GetPlayerSpeed() / 30;
-        _speedImage.fillAmount = _percent;
+        _speedImage.fillAmount = GameManager.GetInstance().GetPlayerSpeed() / 30;
     }
 }
