@@ -51,9 +51,9 @@ public class CharacterControl : MonoBehaviour {
         _spawnRight = transform.FindChild("SpawnRight");
         _fireRight = true;
         _fire = true;
-        var _Mesh = transform.FindChild("mesh").gameObject;
-        _Steer = _Mesh.transform.FindChild("steer").gameObject;
-        _TextCanvas = _Mesh.transform.FindChild("Canvas").gameObject;
+        var mesh = transform.FindChild("mesh").gameObject;
+        _Steer = mesh.transform.FindChild("steer").gameObject;
+        _TextCanvas = mesh.transform.FindChild("Canvas").gameObject;
     }
 
     // Update is called once per frame
